@@ -99,7 +99,7 @@ public class MainSystem : MonoBehaviour
                 ENEMY_INS_TIME = Mathf.Ceil(ENEMY_INS_TIME*100) / 100;
             }
 
-            GameObject ins = Instantiate(enemyMasters[Random.Range(0, enemyMasters.Length)], enemyParent.transform);
+            Instantiate(enemyMasters[Random.Range(0, enemyMasters.Length)], enemyParent.transform);
         }
 
         //ライフ表示
